@@ -51,7 +51,7 @@ public static class GO
   {
     if(!reports.ContainsKey(name))
     {
-      reports[name] = GO.CreateSprite(name, png, new Vector3(0f, -1f, -3f), new Vector3(1f, 1f, 1f), false);
+      reports[name] = CreateSprite(name, png, new Vector3(0f, -1f, -3f), new Vector3(1f, 1f, 1f), false);
     }
     reports[name].SetActive(true);
   }

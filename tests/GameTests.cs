@@ -15,6 +15,10 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
+  private static readonly Vector3 backspace = new Vector3(-2f, 3.8f, -1f);
+  private static readonly Vector3 question = new Vector3(-0.5f, 3.8f, -1f);
+  private static readonly Vector3 refr = new Vector3(1f, 3.8f, -1f);
+
   static GameTests()
   {
     UnityEngine.Random.InitState(1);
@@ -26,7 +30,7 @@ public class GameTests
   public GameTests()
   {
     Set("max_count", 100);
-    Click(1f, 3.8f);
+    Click(refr);
   }
 
   [Fact]
@@ -56,7 +60,7 @@ public class GameTests
     Screen.height = height;
     try
     {
-      Click(1f, 3.8f);
+      Click(refr);
       float d = scale / 4.8f;
       Assert.Equal(new Vector3(scale, scale, 1f), GameObject.Find("panel").transform.localScale);
       Assert.Equal(-1.6f * d, GameObject.Find("panel").transform.position.y, 4);
@@ -71,7 +75,7 @@ public class GameTests
     {
       Screen.width = 600;
       Screen.height = 960;
-      Click(1f, 3.8f);
+      Click(refr);
     }
   }
 
@@ -99,17 +103,17 @@ public class GameTests
     List<BallSlot> balls = Board("red 0 0", "blue 4 4");
     GameObject first = balls[0].k as GameObject;
     GameObject second = balls[1].k as GameObject;
-    Vector3 pixel = Pixel(Cell(0, 0).x, Cell(0, 0).y);
+    Vector3 pixel = Pixel(Cell(0, 0));
     Input.Tap(new Vector2(pixel.x, pixel.y));
     Frames(0.15f);
     Assert.True(first.transform.position.y < Cell(0, 0).y - 0.01f);
     Frames(0.35f);
-    Input.Click(Pixel(Cell(4, 4).x, Cell(4, 4).y));
+    Input.Click(Pixel(Cell(4, 4)));
     Frames(0.25f);
     Assert.Equal(Cell(0, 0), first.transform.position);
     Assert.Equal(second.name, ((BallSlot)Get("CJump")).text);
     // The same ball again neither stops nor restarts its bounce.
-    Input.Click(Pixel(Cell(4, 4).x, Cell(4, 4).y));
+    Input.Click(Pixel(Cell(4, 4)));
     Frames(0.02f);
     Assert.True(second.transform.position.y < Cell(4, 4).y - 0.01f);
     Assert.Equal(second.name, ((BallSlot)Get("CJump")).text);
@@ -123,11 +127,11 @@ public class GameTests
     List<string> balls = new List<string> { "red 0 0", "blue 7 8", "blue 8 7" };
     for(int row = 0; row <= 7; row++){ balls.Add((row % 2 == 0 ? "green 1 " : "blue 1 ") + row); }
     BallSlot ball = Board(balls.ToArray())[0];
-    Click(Cell(0, 0).x, Cell(0, 0).y);
-    Click(Cell(8, 8).x, Cell(8, 8).y);
+    Click(Cell(0, 0));
+    Click(Cell(8, 8));
     Assert.Equal(0, (int)ball.n);
     Assert.Equal(11, Lst("CLstBall").Count);
-    Click(Cell(2, 0).x, Cell(2, 0).y);
+    Click(Cell(2, 0));
     Assert.Equal(2, (int)ball.n);
     Assert.Equal(0, (int)ball.l);
     Assert.Equal(Cell(2, 0), (ball.k as GameObject).transform.position);
@@ -202,7 +206,7 @@ public class GameTests
     Assert.Equal("005", Digits("Ccount"));
     GO.ONrepStop();
     GO.ONwin();
-    Click(1f, 3.8f);
+    Click(refr);
     Assert.Equal("000", Digits("Ccount"));
     Assert.Equal("120", Digits("Cmax_count"));
     Assert.Null(GameObject.Find("repStop"));
@@ -214,20 +218,20 @@ public class GameTests
   [Fact]
   public void ButtonsAndKeysOpenPagesAndQuit()
   {
-    GameObject backspace = GameObject.Find("backspace");
+    GameObject button = GameObject.Find("backspace");
     TextWriter console = Console.Out;
     StringWriter output = new StringWriter();
     Console.SetOut(output);
     try
     {
-      Input.Click(Pixel(-2f, 3.8f));
+      Input.Click(Pixel(backspace));
       Frames(0.1f);
-      Assert.Equal(2f / 1.3f, backspace.transform.localScale.x, 4);
+      Assert.Equal(2f / 1.3f, button.transform.localScale.x, 4);
       // A click on another button while this one is pressed is ignored.
-      Input.Click(Pixel(-0.5f, 3.8f));
+      Input.Click(Pixel(question));
       Frames(0.3f);
-      Assert.Equal(2f, backspace.transform.localScale.x);
-      Click(-0.5f, 3.8f);
+      Assert.Equal(2f, button.transform.localScale.x);
+      Click(question);
       foreach(KeyCode key in new[] { KeyCode.Backspace, KeyCode.Question, KeyCode.Escape, KeyCode.Q })
       {
         Input.Press(key);
@@ -254,12 +258,12 @@ public class GameTests
       second.AddComponent<Init>();
       Frames(0.02f);
       Assert.NotNull(GameObject.Find("repStart"));
-      Input.Click(Pixel(0f, -1f));
+      Input.Click(Pixel(new Vector3(0f, -1f, 0f)));
       Frames(0.02f);
       Assert.NotNull(GameObject.Find("repUpdate"));
       // The update error report is shown once only.
       GO.OFFrepUpdate();
-      Input.Click(Pixel(0f, -1f));
+      Input.Click(Pixel(new Vector3(0f, -1f, 0f)));
       Frames(0.02f);
       Assert.Null(GameObject.Find("repUpdate"));
     }
@@ -267,7 +271,7 @@ public class GameTests
     {
       second.SetActive(false);
       camera.SetActive(true);
-      Click(1f, 3.8f);
+      Click(refr);
     }
   }
 
@@ -277,16 +281,16 @@ public class GameTests
   }
 
   /// <summary>
-  /// The screen pixel where the world point (x, y) is drawn by the Main Camera at (0, 0, -10).
+  /// The screen pixel where a world point is drawn by the Main Camera at (0, 0, -10).
   /// </summary>
-  private static Vector3 Pixel(float x, float y)
+  private static Vector3 Pixel(Vector3 world)
   {
-    return new Vector3((x * Screen.height / (5f * Screen.width) + 1f) * Screen.width / 2f, (y / 5f + 1f) * Screen.height / 2f, 0f);
+    return new Vector3((world.x * Screen.height / (5f * Screen.width) + 1f) * Screen.width / 2f, (world.y / 5f + 1f) * Screen.height / 2f, 0f);
   }
 
-  private static void Click(float x, float y)
+  private static void Click(Vector3 world)
   {
-    Input.Click(Pixel(x, y));
+    Input.Click(Pixel(world));
     Frames(0.5f);
   }
 
@@ -300,9 +304,8 @@ public class GameTests
 
   private static void Move(BallSlot ball, int column, int row)
   {
-    Vector3 p = (ball.k as GameObject).transform.position;
-    Click(p.x, p.y);
-    Click(Cell(column, row).x, Cell(column, row).y);
+    Click((ball.k as GameObject).transform.position);
+    Click(Cell(column, row));
   }
 
   /// <summary>
