@@ -1050,8 +1050,9 @@ public class Init : MonoBehaviour
   private static bool SearchTarget(int column, int row, int targetColumn, int targetRow)
   {
     // Searches a copy, because SearchPath removes visited cells from its list. The start cell is
-    // busy, so it is never in the list. The target must be free to be reachable.
-    return SearchPath(column, row, targetColumn, targetRow, new List<BallSlot>(CLstFreeCoord.LstC.ToArray()));
+    // busy, so it is never in the list. The target must be free to be reachable, which also
+    // refuses the ball's own cell.
+    return IsPath(targetColumn, targetRow, CLstFreeCoord.LstC) && SearchPath(column, row, targetColumn, targetRow, new List<BallSlot>(CLstFreeCoord.LstC.ToArray()));
   }
 
   /// <summary>

@@ -129,8 +129,11 @@ public class GameTests
     BallSlot ball = Board(balls.ToArray())[0];
     Click(Cell(0, 0));
     Click(Cell(8, 8));
+    // Its own cell, clicked beside the ball, is refused too.
+    Click(new Vector3(Cell(0, 0).x + 0.28f, Cell(0, 0).y, 0f));
     Assert.Equal(0, (int)ball.n);
     Assert.Equal(11, Lst("CLstBall").Count);
+    Assert.Equal(81 - 11, Lst("CLstFreeCoord").Count);
     Click(Cell(2, 0));
     Assert.Equal(2, (int)ball.n);
     Assert.Equal(0, (int)ball.l);
