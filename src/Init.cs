@@ -337,66 +337,66 @@ public class Init : MonoBehaviour
       float n = (float)CJump.n;
       n -= Time.deltaTime;
       if(n > 0f){CJump.n = n; return;}
-      if(((string)CJump.t) == "0")
+      if(CJump.t == "0")
       { 
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y - 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "1"; return;
       }
-      if(((string)CJump.t) == "1")
+      if(CJump.t == "1")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y - 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "2"; return;
       }
-      if(((string)CJump.t) == "2")
+      if(CJump.t == "2")
       {
         CJump.n = 0.1f;
         CJump.t = "3"; return;
       }  
-      if(((string)CJump.t) == "3")
+      if(CJump.t == "3")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y + 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "4"; return;
       }
-      if(((string)CJump.t) == "4")
+      if(CJump.t == "4")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y + 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "5"; return;
       }
-      if(((string)CJump.t) == "5")
+      if(CJump.t == "5")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y + 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "6"; return;
       }
-      if(((string)CJump.t) == "6")
+      if(CJump.t == "6")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y + 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "7"; return;
       }
-      if(((string)CJump.t) == "7")
+      if(CJump.t == "7")
       {
         CJump.n = 0.1f;
         CJump.t = "8"; return;
       }
-      if(((string)CJump.t) == "8")
+      if(CJump.t == "8")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y - 0.05f, p.z);
         CJump.n = 0.1f;
         CJump.t = "9"; return;
       }
-      if(((string)CJump.t) == "9")
+      if(CJump.t == "9")
       {
         Vector3 p = go.transform.position;
         go.transform.position = new Vector3(p.x, p.y - 0.05f, p.z);
