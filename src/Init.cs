@@ -1176,9 +1176,9 @@ public class Init : MonoBehaviour
   private static void SetLstFreeCoord()
   {
     CLstFreeCoord.LstC.Clear();
-    for(int row=0; row<=8; row++)
+    for(int row=0; row<=maxRow; row++)
     {
-      for(int column=0; column<=8; column++)
+      for(int column=0; column<=maxColumn; column++)
       {
         CLstFreeCoord.C = new BallSlot { n=column, l=row };
       }
