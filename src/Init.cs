@@ -1052,7 +1052,7 @@ public class Init : MonoBehaviour
     // Searches a copy, because SearchPath removes visited cells from its list. The start cell is
     // busy, so it is never in the list. The target must be free to be reachable, which also
     // refuses the ball's own cell.
-    return IsPath(targetColumn, targetRow, CLstFreeCoord.LstC) && SearchPath(column, row, targetColumn, targetRow, new List<BallSlot>(CLstFreeCoord.LstC.ToArray()));
+    return IsFreeCoord(targetColumn, targetRow) && SearchPath(column, row, targetColumn, targetRow, new List<BallSlot>(CLstFreeCoord.LstC.ToArray()));
   }
 
   /// <summary>
